@@ -15,13 +15,13 @@ namespace PDASudoku
         public static int easyCount;
         public static int mediumCount;
         public static int hardCount;
-        public static string DirPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase.ToString()) + "\\";
+        public static string DirPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar;
 		private VisualBoard vBoard;
 		private int selectedNumber = 0;
 		private Panel pnlNum;
 		private Button[] buttons = new Button[10];
-		private Font normalFont = new System.Drawing.Font("Microsoft Sans Serif", 14F, System.Drawing.FontStyle.Regular);
-		private Font selectedFont = new System.Drawing.Font("Microsoft Sans Serif", 14F, System.Drawing.FontStyle.Bold);
+		private Font normalFont = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular);
+		private Font selectedFont = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Bold);
 		private NumericUpDown numericUpDown1;
 		private Button btnGet;
 		private ComboBox comboBox1;
@@ -464,7 +464,7 @@ namespace PDASudoku
 			{
 				vBoard.LoadNewBoard(1, VisualBoard.Level.Easy);
 			}
-			this.comboBox1.SelectedItem = vBoard.BoardLevel;
+			this.comboBox1.SelectedItem = Translate(vBoard.BoardLevel);
 			createNumberButtons();
 			this.Controls.Add(this.vBoard);
 			vBoard.WaitLabel = labelSolution;
@@ -495,7 +495,7 @@ namespace PDASudoku
 				buttons[i].Size = new System.Drawing.Size(24,24);
 				buttons[i].Text = (i+1).ToString();
 				buttons[i].Click += new EventHandler(numClick);
-                buttons[i].Font = new System.Drawing.Font("Microsoft Sans Serif", 14F, System.Drawing.FontStyle.Regular);
+                buttons[i].Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular);
 				this.pnlNum.Controls.Add(buttons[i]);
 				x += 24;
 			}
@@ -844,6 +844,11 @@ namespace PDASudoku
 
         private void comboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
         {
+            // Mono clears the selection when SelectedItem is set to a level not in the list yet.
+            if (comboBox1.SelectedItem == null)
+            {
+                return;
+            }
             if (comboBox1.SelectedItem.Equals(Translate(VisualBoard.Level.Easy)))
             {
                 numericUpDown1.Maximum = easyCount;
