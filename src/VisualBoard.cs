@@ -163,10 +163,10 @@ namespace PDASudoku
 			{	boards.Add(GetFields());	}
 			else
 			{	boards[BoardNo - 1] = GetFields();	}
-			WriteBoards(boards);
 			for (int i = 0; i < 81; i++)
 			{	given[i] = fields[i] != 0;	}
 			making = false;
+			WriteBoards(boards);
 			if (IsHandleCreated)
 			{	BeginInvoke(new MethodInvoker(Invalidate));	}
 		}
