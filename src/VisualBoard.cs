@@ -270,9 +270,9 @@ namespace PDASudoku
 			base.OnMouseDown(e);
 			int col = e.X / CellSize;
 			int row = e.Y / CellSize;
-			if (col > 8 || row > 8 || given[row * 9 + col])
-			{	return;	}
 			int i = row * 9 + col;
+			if (col > 8 || row > 8 || given[i])
+			{	return;	}
 			bool wasEmpty = fields[i] == 0;
 			fields[i] = SelectedNo >= 1 && SelectedNo <= 9 ? SelectedNo : 0;
 			Refresh();
