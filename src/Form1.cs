@@ -458,10 +458,14 @@ namespace PDASudoku
 			BackLight.On();
             vBoard = new VisualBoard(this.GetType());
 			this.vBoard.Changed += new System.EventHandler(this.vBoard_Changed);
-			// Without save.ini the game starts on easy board 1 and the board-file counts are never
-			// read here.
+			// Without save.ini the game counts the board files and starts on easy board 1.
 			if (!ReadIni())
 			{
+				firstTimeLoad();
+				if (customCount != 0)
+				{
+					this.comboBox1.Items.Add(this.lblCustom.Text);
+				}
 				vBoard.LoadNewBoard(1, VisualBoard.Level.Easy);
 			}
 			this.comboBox1.SelectedItem = Translate(vBoard.BoardLevel);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -15,6 +16,15 @@ namespace PDASudoku.Tests
 			Assert.Equal(VisualBoard.Level.Easy, game.Board.BoardLevel);
 			Assert.Equal(1, game.Board.BoardNo);
 			Assert.Equal(game.Brd("easy.brd", 1), game.Board.GetFields());
+			// A first start without save.ini, in a new process, counts the board files, custom.brd too.
+			game.Form.Dispose();
+			File.Delete(Path.Combine(game.Dir, Form1.SaveIni));
+			File.Copy(Path.Combine(game.Dir, "easy.brd"), Path.Combine(game.Dir, "custom.brd"));
+			Form1.easyCount = 0;
+			game.Start();
+			game.Load("Custom", 2);
+			Assert.Equal(VisualBoard.Level.Custom, game.Board.BoardLevel);
+			Assert.Equal(game.Brd("custom.brd", 2), game.Board.GetFields());
 		}
 
 		[Fact]
