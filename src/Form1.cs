@@ -398,47 +398,47 @@ namespace PDASudoku
 
         private void firstTimeLoad()
         {
-            string[] s = { "easy.brd", "custom.brd" };
-            int temp;
-            for (int i = 0; i < s.Length; i++)
+            string[] files = { "easy.brd", "custom.brd" };
+            int count;
+            for (int i = 0; i < files.Length; i++)
             {                       
-                temp = 0;
-                string st = "0";
-                if (File.Exists(DirPath + s[i]))
+                count = 0;
+                string number = "0";
+                if (File.Exists(DirPath + files[i]))
                 {
-                    TextReader tr = File.OpenText(DirPath + s[i]);
-                    string sr = tr.ReadLine();
+                    TextReader tr = File.OpenText(DirPath + files[i]);
+                    string line = tr.ReadLine();
                     // Lines without a colon are skipped; each line with one starts a board, and
                     // the text before the colon is its number.
-                    while (sr != null && sr.IndexOf(":") == -1)
+                    while (line != null && line.IndexOf(":") == -1)
                     {                       
-                        sr = tr.ReadLine();
+                        line = tr.ReadLine();
                     }
                    // Only the last numbered line survives this loop, so the count is the number of
                    // the final board in the file. A file with no numbered line leaves "0".
-                   while (sr != null)
+                   while (line != null)
                     {
-                        int end = sr.IndexOf(":");
-                        st = sr.Substring(0, end);
+                        int end = line.IndexOf(":");
+                        number = line.Substring(0, end);
                         do
                         {
-                            sr = tr.ReadLine();
-                        } while (sr != null && sr.IndexOf(":") == -1);
+                            line = tr.ReadLine();
+                        } while (line != null && line.IndexOf(":") == -1);
                     }
                     tr.Close();
-                    temp = int.Parse(st);
+                    count = int.Parse(number);
                     // Medium and hard take the easy count, so they are assumed to hold as many
                     // boards as easy. A missing file leaves the saved counts from save.ini
                     // untouched.
                     if (i == 0)
                     {
-                        easyCount = temp;
-                        mediumCount = temp;
-                        hardCount = temp;
+                        easyCount = count;
+                        mediumCount = count;
+                        hardCount = count;
                     }
                     else
                     {
-                        customCount = temp;
+                        customCount = count;
                     }
                 }
             }
@@ -446,14 +446,14 @@ namespace PDASudoku
 
 		private void Form1_Load(object sender, System.EventArgs e)
 		{
-			int to = BackLight.GetTimeout();
-			if (to > 0)
+			int timeout = BackLight.GetTimeout();
+			if (timeout > 0)
 			{
 				// The timeout is read in seconds and the interval is in milliseconds, so this
 				// ticks at half the idle timeout and resets the idle timer before it expires; for
 				// a 60 second timeout the interval is 30000 ms. A zero or negative timeout keeps
 				// the designer value.
-				timer1.Interval = to * 500;
+				timer1.Interval = timeout * 500;
 			}
 			BackLight.On();
             vBoard = new VisualBoard(this.GetType());
@@ -607,53 +607,53 @@ namespace PDASudoku
 			VisualBoard.Level level = VisualBoard.Level.Easy;
 			int levelNo = 1;
             char[] chars = null;
-			string s;
+			string line;
 			TextReader tr = File.OpenText(DirPath + SaveIni);
-			s = tr.ReadLine();
-			while (s != null)
+			line = tr.ReadLine();
+			while (line != null)
 			{
 				// The value starts two characters after the colon, which assumes "key: value" with
 				// exactly one space. A line with no colon gives 1, so the whole line becomes the
 				// value.
-				int end = s.IndexOf(":") +2;
-				if (s.StartsWith("EasyCount: "))
+				int start = line.IndexOf(":") +2;
+				if (line.StartsWith("EasyCount: "))
 				{
-					easyCount = int.Parse(s.Substring(end));
+					easyCount = int.Parse(line.Substring(start));
 				}
-				if (s.StartsWith("MediumCount: "))
+				if (line.StartsWith("MediumCount: "))
 				{
-					mediumCount = int.Parse(s.Substring(end));
+					mediumCount = int.Parse(line.Substring(start));
 				}
-				if (s.StartsWith("HardCount: "))
+				if (line.StartsWith("HardCount: "))
 				{
-					hardCount = int.Parse(s.Substring(end));
+					hardCount = int.Parse(line.Substring(start));
 				}
-				if (s.StartsWith("CustomCount: "))
+				if (line.StartsWith("CustomCount: "))
 				{
-					customCount = int.Parse(s.Substring(end));
+					customCount = int.Parse(line.Substring(start));
 				}
-				if (s.StartsWith("Level: "))
+				if (line.StartsWith("Level: "))
 				{
-				    if (s.Substring(end) == "Easy")
+				    if (line.Substring(start) == "Easy")
                     {	level = VisualBoard.Level.Easy;	}
-			        else if (s.Substring(end) == "Medium")
+			        else if (line.Substring(start) == "Medium")
                     {	level = VisualBoard.Level.Medium;	}
-			        else if (s.Substring(end) == "Hard")
+			        else if (line.Substring(start) == "Hard")
                     {	level = VisualBoard.Level.Hard;	}
-			        else if (s.Substring(end) == "Custom")
+			        else if (line.Substring(start) == "Custom")
                     {	level = VisualBoard.Level.Custom;	}
 				}
-				if (s.StartsWith("LevelNo:"))
+				if (line.StartsWith("LevelNo:"))
 				{
-					levelNo = int.Parse(s.Substring(end));
+					levelNo = int.Parse(line.Substring(start));
 				}
                 // An empty or blank Fields value is ignored and the board loads with no saved
                 // entries.
-                if (s.StartsWith("Fields:") && s.Substring(end).Trim().Length != 0)
+                if (line.StartsWith("Fields:") && line.Substring(start).Trim().Length != 0)
                 {
-                    chars = s.Substring(end).ToCharArray();
+                    chars = line.Substring(start).ToCharArray();
                 }
-                s = tr.ReadLine();
+                line = tr.ReadLine();
 			}
 			tr.Close();
             // This runs after the ini lines are read, so counts taken from the board files
