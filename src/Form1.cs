@@ -297,7 +297,7 @@ namespace PDASudoku
             this.btnGet.Size = ((System.Drawing.Size)(resources.GetObject("btnGet.Size")));
             this.btnGet.Text = resources.GetString("btnGet.Text");
             this.btnGet.Visible = ((bool)(resources.GetObject("btnGet.Visible")));
-            this.btnGet.Click += new System.EventHandler(this.button1_Click);
+            this.btnGet.Click += new System.EventHandler(this.btnGetCancel_Click);
             // 
             // comboBox1
             // 
@@ -344,7 +344,7 @@ namespace PDASudoku
             this.btnCancel.Size = ((System.Drawing.Size)(resources.GetObject("btnCancel.Size")));
             this.btnCancel.Text = resources.GetString("btnCancel.Text");
             this.btnCancel.Visible = ((bool)(resources.GetObject("btnCancel.Visible")));
-            this.btnCancel.Click += new System.EventHandler(this.button1_Click);
+            this.btnCancel.Click += new System.EventHandler(this.btnGetCancel_Click);
             // 
             // timer1
             // 
@@ -673,7 +673,7 @@ namespace PDASudoku
             return true;
         }
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnGetCancel_Click(object sender, System.EventArgs e)
 		{
 		   pnlLoad.Visible = false;
            pnlLoad.Enabled = false;

@@ -62,7 +62,7 @@ namespace PDASudoku.Tests
 			Call("menuLoad_Click");
 			Get<ComboBox>("comboBox1").SelectedItem = level;
 			Get<NumericUpDown>("numericUpDown1").Value = no;
-			Call("button1_Click", Get<Button>("btnGet"));
+			Call("btnGetCancel_Click", Get<Button>("btnGet"));
 		}
 
 		/// <summary>Board no of a board file as its 81 digits, or null.</summary>
