@@ -803,9 +803,9 @@ namespace PDASudoku
             {
                // Saving runs on a low-priority thread so the interface is not held up; the catch
                // only covers starting the thread, not failures inside the save.
-               Thread savBoard = new Thread(new ThreadStart(this.vBoard.SaveNewBoard));
-               savBoard.Priority = ThreadPriority.BelowNormal;
-               savBoard.Start(); 
+               Thread saveThread = new Thread(new ThreadStart(this.vBoard.SaveNewBoard));
+               saveThread.Priority = ThreadPriority.BelowNormal;
+               saveThread.Start(); 
             }
             catch
             {
@@ -824,9 +824,9 @@ namespace PDASudoku
 		{
             try
             {
-                Thread savBoard = new Thread(new ThreadStart(this.vBoard.SaveBoard));
-                savBoard.Priority = ThreadPriority.BelowNormal;
-                savBoard.Start();
+                Thread saveThread = new Thread(new ThreadStart(this.vBoard.SaveBoard));
+                saveThread.Priority = ThreadPriority.BelowNormal;
+                saveThread.Start();
             }
             catch
             {
