@@ -492,14 +492,14 @@ namespace PDASudoku
 		private void createNumberButtons()
 		{
 			int x = 0;
-			for (int i = 0; i < 10;i++)
+			for (int i = 0; i < buttons.Length;i++)
 			{
 				buttons[i] = new Button();
 				buttons[i].Location = new System.Drawing.Point(x,0);
 				buttons[i].Size = new System.Drawing.Size(24,24);
 				buttons[i].Text = (i+1).ToString();
 				buttons[i].Click += new EventHandler(numClick);
-                buttons[i].Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular);
+                buttons[i].Font = normalFont;
 				this.pnlNum.Controls.Add(buttons[i]);
 				x += 24;
 			}
