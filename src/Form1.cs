@@ -559,7 +559,7 @@ namespace PDASudoku
 			StreamWriter sw = File.CreateText(DirPath + SaveIni);
 			sw.WriteLine("Level: " + vBoard.BoardLevel.ToString());
 			sw.WriteLine("LevelNo: " + vBoard.BoardNo);
-            sw.WriteLine("Fields" + ": " + vBoard.GetFields());
+            sw.WriteLine("Fields: " + vBoard.GetFields());
 			sw.Flush();
 			sw.Close();
 		}
